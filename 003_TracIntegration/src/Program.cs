@@ -167,17 +167,14 @@ namespace TracIntegration
                             string[] parameters = Program.ProcessArguments(strParams);
                             if (parameters != null && parameters.Length == 2 && (bTicketCreated || (!String.IsNullOrEmpty(parameters[0]))))
                             {
-                                // The first ticket id set wins. That is either the one from
-                                // /createticket or the first non-empty id given here, and later
-                                // attachments reuse it instead of their own id field. int.Parse
+                                // A ticket created in this run takes every attachment; otherwise
+                                // each goes to the ticket named in its own id field. int.Parse
                                 // throws on a non-numeric id, and Run then reports the error and
                                 // exits.
-                                if (String.IsNullOrEmpty(strTicketID)) strTicketID = parameters[0];
+                                string strID = bTicketCreated ? strTicketID : parameters[0];
                                 string fileName = Path.GetFileName(parameters[1]);
-                                // The file is sent as Base64 text in ASCII bytes, which is the
-                                // same form the base64 variant below receives from its caller.
-                                Program.Run(() => Program._client.PutAttachment(int.Parse(strTicketID), fileName, "", 
-                                    Encoding.ASCII.GetBytes(Convert.ToBase64String(File.ReadAllBytes(parameters[1]))), 
+                                Program.Run(() => Program._client.PutAttachment(int.Parse(strID), fileName, "", 
+                                    File.ReadAllBytes(parameters[1]), 
                                     false));
                             }
                             else continue;
@@ -194,10 +191,10 @@ namespace TracIntegration
                             string[] parameters = Program.ProcessArguments(strParams);
                             if (parameters != null && parameters.Length == 3 && (bTicketCreated || (!String.IsNullOrEmpty(parameters[0]))))
                             {
-                                if (String.IsNullOrEmpty(strTicketID)) strTicketID = parameters[0];
+                                string strID = bTicketCreated ? strTicketID : parameters[0];
                                 string fileName = Path.GetFileName(parameters[1]);
-                                Program.Run(() => Program._client.PutAttachment(int.Parse(strTicketID), fileName, "",
-                                    Encoding.ASCII.GetBytes(parameters[2]),
+                                Program.Run(() => Program._client.PutAttachment(int.Parse(strID), fileName, "",
+                                    Convert.FromBase64String(parameters[2]),
                                     false));
                             }
                             else continue;
@@ -278,15 +275,14 @@ namespace TracIntegration
                     else
                     {
                         // Without a search, the result reports the new ticket id in ResultKey. If
-                        // no ticket was created, it reports Value 1, even when attachments were
-                        // added to an existing ticket.
+                        // no ticket was created, ResultKey stays empty.
                         if (!bTicketCreated)
                         {
                             Console.Out.Write(XmlSerilizer.GetXML<RemoteResult>(new RemoteResult()
                             {
                                 Error = "",
                                 ResultKey = "",
-                                Value = 1
+                                Value = 0
                             }));
                         }
                         else
