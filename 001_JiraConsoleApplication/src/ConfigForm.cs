@@ -1,6 +1,5 @@
 #region Namespace.
 
-using System;
 using System.Windows.Forms;
 using JiraConsoleApplication.Core;
 using VelriTor;

@@ -34,12 +34,9 @@ namespace CookComputing.XmlRpc
     [Serializable]
     public class XmlRpcFaultException : Exception
     {
-        public XmlRpcFaultException(int faultCode, string faultString) : base(faultString)
+        public XmlRpcFaultException(string faultString) : base(faultString)
         {
-            FaultCode = faultCode;
         }
-
-        public int FaultCode { get; private set; }
     }
 
     public interface IXmlRpcProxy
@@ -116,12 +113,11 @@ namespace CookComputing.XmlRpc
             XmlElement fault = (XmlElement)reply.SelectSingleNode("/methodResponse/fault/value");
             if (fault != null)
             {
-                XmlRpcStruct s = (XmlRpcStruct)ReadValue(fault);
-                throw new XmlRpcFaultException(Convert.ToInt32(s["faultCode"]), Convert.ToString(s["faultString"]));
+                throw new XmlRpcFaultException(Convert.ToString(((XmlRpcStruct)ReadValue(fault))["faultString"]));
             }
             XmlElement value = (XmlElement)reply.SelectSingleNode("/methodResponse/params/param/value");
             if (value == null)
-                throw new XmlRpcFaultException(0, "The response holds no value");
+                throw new XmlRpcFaultException("The response holds no value");
             return ToType(ReadValue(value), method.ReturnType);
         }
 
@@ -218,7 +214,7 @@ namespace CookComputing.XmlRpc
         /// </summary>
         private static object ToType(object value, Type type)
         {
-            if (value == null || type == typeof(void) || type.IsInstanceOfType(value))
+            if (value == null || type.IsInstanceOfType(value))
                 return value;
             if (type.IsArray && value is object[])
             {
