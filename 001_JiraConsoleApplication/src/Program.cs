@@ -268,6 +268,13 @@ namespace JiraConsoleApplication
                   Console.Out.Write( XmlSerilizer.GetXML<RemoteTickets>( new RemoteTickets() ) );
                   }
                 }
+              else
+                Console.Out.Write( XmlSerilizer.GetXML<RemoteResult>( new RemoteResult()
+                  {
+                  Error = "searchticket: Wrong parameters" ,
+                  ResultKey = "" ,
+                  Value = (int)Program.ErrorLevels.CritError
+                  } ) );
               }
             #endregion
             else

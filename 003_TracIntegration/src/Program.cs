@@ -201,8 +201,8 @@ namespace TracIntegration
                         }
                     }
 
-                    // When a search is requested, only the ticket list is printed. The id of a
-                    // ticket created in the same run is not reported.
+                    // When a search is requested, only the ticket list (or its error) is printed.
+                    // The id of a ticket created in the same run is not reported.
                     if ((strParam = args.FirstOrDefault(s => s.ToLower().StartsWith("/searchticket"))) != null)
                     {
                         string[] parameters = Program.ProcessArguments(strParam);
@@ -270,6 +270,15 @@ namespace TracIntegration
                             {
                                 Console.Out.Write(XmlSerilizer.GetXML<RemoteTickets>(new RemoteTickets()));
                             }
+                        }
+                        else
+                        {
+                            Console.Out.Write(XmlSerilizer.GetXML<RemoteResult>(new RemoteResult()
+                            {
+                                Error = "searchticket: Wrong parameters",
+                                ResultKey = "",
+                                Value = 1
+                            }));
                         }
                     }
                     else

@@ -30,11 +30,13 @@ namespace JiraConsoleApplication.Core
         {
         if( File.Exists( MakeAbsolutePath( Program._strConfigPath, strPath ) ) )
           {
-          StreamReader sr = new StreamReader( MakeAbsolutePath( Program._strConfigPath, strPath ) );
-          JiraUser cfg = (JiraUser)xmlser.Deserialize( sr );
-          sr.Close();
+          using( StreamReader sr = new StreamReader( MakeAbsolutePath( Program._strConfigPath, strPath ) ) )
+            {
+            JiraUser cfg = (JiraUser)xmlser.Deserialize( sr );
+            sr.Close();
 
-          return cfg;
+            return cfg;
+            }
           }
         else
           return new JiraUser(); 
