@@ -135,10 +135,6 @@ namespace CookComputing.XmlRpc
                 sb.Append("<i4>").Append((int)value).Append("</i4>");
             else if (value is bool)
                 sb.Append("<boolean>").Append((bool)value ? "1" : "0").Append("</boolean>");
-            else if (value is double)
-                sb.Append("<double>").Append(((double)value).ToString("R", CultureInfo.InvariantCulture)).Append("</double>");
-            else if (value is DateTime)
-                sb.Append("<dateTime.iso8601>").Append(((DateTime)value).ToString("yyyyMMdd'T'HH:mm:ss", CultureInfo.InvariantCulture)).Append("</dateTime.iso8601>");
             else if (value is byte[])
                 sb.Append("<base64>").Append(Convert.ToBase64String((byte[])value)).Append("</base64>");
             else if (value is IDictionary)
@@ -186,8 +182,6 @@ namespace CookComputing.XmlRpc
                     return int.Parse(text, CultureInfo.InvariantCulture);
                 case "boolean":
                     return text.Trim() == "1";
-                case "double":
-                    return double.Parse(text, CultureInfo.InvariantCulture);
                 case "dateTime.iso8601":
                     return DateTime.ParseExact(text.Trim(), "yyyyMMdd'T'HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None);
                 case "base64":

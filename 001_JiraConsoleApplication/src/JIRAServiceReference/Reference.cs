@@ -358,7 +358,7 @@ namespace JiraConsoleApplication.JIRAServiceReference {
         [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, SupportFaults=true, Use=System.ServiceModel.OperationFormatUse.Encoded)]
         [return: System.ServiceModel.MessageParameterAttribute(Name="getIssuesFromJqlSearchReturn")]
         JiraConsoleApplication.JIRAServiceReference.RemoteIssue[] getIssuesFromJqlSearch(string in0, string in1, int in2);
-            }
+    }
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
