@@ -174,23 +174,23 @@ namespace JiraConsoleApplication
                 {
                 // Fields are [issue key, file path]. An empty key, as in
                 // "/addattachment||c:\a.fbr", needs an issue created by /createticket.
-                string[] paramereters = ProcessArguments( af );
+                string[] parameters = ProcessArguments( af );
 
                 Action a = null;
 
-                /// check - be sure, that paramereters.Length == 2 
-                ///  and in file exists issue or we have paramereters with issue string.
-                if( (paramereters != null) &&
-                    (paramereters.Length == 2) &&
-                    ((riResult != null) || string.IsNullOrEmpty( paramereters[ 0 ] ) == false) )
+                /// check - be sure, that parameters.Length == 2 
+                ///  and in file exists issue or we have parameters with issue string.
+                if( (parameters != null) &&
+                    (parameters.Length == 2) &&
+                    ((riResult != null) || string.IsNullOrEmpty( parameters[ 0 ] ) == false) )
                   {
                   // The file is read and encoded inside the action, so a missing file is reported
                   // by Run and ends the process.
                   if( (a = () => client.addBase64EncodedAttachmentsToIssue(
                                                              _strLoginToken,
-                                                             (riResult == null) ? (paramereters[ 0 ]) : (riResult.key),
-                                                             new string[] { Path.GetFileName( paramereters[ 1 ] ) },
-                                                             new string[] { Convert.ToBase64String( File.ReadAllBytes( paramereters[ 1 ] ) ) }
+                                                             (riResult == null) ? (parameters[ 0 ]) : (riResult.key),
+                                                             new string[] { Path.GetFileName( parameters[ 1 ] ) },
+                                                             new string[] { Convert.ToBase64String( File.ReadAllBytes( parameters[ 1 ] ) ) }
                                                              )
                     ) != null )
                     Run( a );
@@ -206,21 +206,21 @@ namespace JiraConsoleApplication
               {
               foreach( var af in attachmentsFiles )
                 {
-                string[] paramereters = ProcessArguments( af );
+                string[] parameters = ProcessArguments( af );
 
                 Action a = null;
 
                 /// check - be sure, that parameters.Length == 3 
-                ///  and in file exists issue or we have paramereters with issue string.
+                ///  and in file exists issue or we have parameters with issue string.
 
-                if( (paramereters != null) &&
-                    (paramereters.Length == 3) &&
-                    ((riResult != null) || string.IsNullOrEmpty( paramereters[ 0 ] ) == false) )
+                if( (parameters != null) &&
+                    (parameters.Length == 3) &&
+                    ((riResult != null) || string.IsNullOrEmpty( parameters[ 0 ] ) == false) )
                   if( (a = () => client.addBase64EncodedAttachmentsToIssue(
                                                              _strLoginToken,
-                                                             (riResult == null) ? (paramereters[ 0 ]) : (riResult.key),
-                                                             new string[] { Path.GetFileName( paramereters[ 1 ] ) },
-                                                             new string[] { paramereters[2] }
+                                                             (riResult == null) ? (parameters[ 0 ]) : (riResult.key),
+                                                             new string[] { Path.GetFileName( parameters[ 1 ] ) },
+                                                             new string[] { parameters[2] }
                                                              )
                     ) != null )
                     Run( a );
