@@ -100,7 +100,7 @@ namespace JiraConsoleApplication
             {
             // Run ends the process on any exception, so a failed client setup stops here, and so
             // does a failed login below.
-            Run( () => client = JIRAServiceBidding.CreateClient( _jiraUser ) );
+            Run( () => client = JIRAServiceBinding.CreateClient( _jiraUser ) );
             }
 
           /// checking configuration

@@ -7,7 +7,7 @@ using JiraConsoleApplication.JIRAServiceReference;
 
 namespace JiraConsoleApplication.Core
   {
-  internal static class JIRAServiceBidding
+  internal static class JIRAServiceBinding
     {
     /// <summary>
     /// A plain SOAP 1.1 client for the user's endpoint. The receive limits are raised so that a
