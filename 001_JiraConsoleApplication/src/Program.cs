@@ -176,8 +176,6 @@ namespace JiraConsoleApplication
                 // "/addattachment||c:\a.fbr", needs an issue created by /createticket.
                 string[] parameters = ProcessArguments( af );
 
-                Action a = null;
-
                 /// check - be sure, that parameters.Length == 2 
                 ///  and in file exists issue or we have parameters with issue string.
                 if( (parameters != null) &&
@@ -186,14 +184,12 @@ namespace JiraConsoleApplication
                   {
                   // The file is read and encoded inside the action, so a missing file is reported
                   // by Run and ends the process.
-                  if( (a = () => client.addBase64EncodedAttachmentsToIssue(
+                  Run( () => client.addBase64EncodedAttachmentsToIssue(
                                                              _strLoginToken,
                                                              (riResult == null) ? (parameters[ 0 ]) : (riResult.key),
                                                              new string[] { Path.GetFileName( parameters[ 1 ] ) },
                                                              new string[] { Convert.ToBase64String( File.ReadAllBytes( parameters[ 1 ] ) ) }
-                                                             )
-                    ) != null )
-                    Run( a );
+                                                             ) );
                   }
                 }
               }
@@ -208,22 +204,18 @@ namespace JiraConsoleApplication
                 {
                 string[] parameters = ProcessArguments( af );
 
-                Action a = null;
-
                 /// check - be sure, that parameters.Length == 3 
                 ///  and in file exists issue or we have parameters with issue string.
 
                 if( (parameters != null) &&
                     (parameters.Length == 3) &&
                     ((riResult != null) || string.IsNullOrEmpty( parameters[ 0 ] ) == false) )
-                  if( (a = () => client.addBase64EncodedAttachmentsToIssue(
+                  Run( () => client.addBase64EncodedAttachmentsToIssue(
                                                              _strLoginToken,
                                                              (riResult == null) ? (parameters[ 0 ]) : (riResult.key),
                                                              new string[] { Path.GetFileName( parameters[ 1 ] ) },
                                                              new string[] { parameters[2] }
-                                                             )
-                    ) != null )
-                    Run( a );
+                                                             ) );
                 }
               }
             #endregion
@@ -231,7 +223,6 @@ namespace JiraConsoleApplication
             #region "/searchticket"
             if( (v = args.FirstOrDefault( s => s.ToLower().StartsWith( "/searchticket" ) )) != null )
               {
-              Func<RemoteIssue, bool> checker = null;
               result = ProcessArguments( v );
               // "/searchticket|" gives one empty field. An empty substring matches every summary,
               // so all fetched issues are listed.
@@ -254,7 +245,7 @@ namespace JiraConsoleApplication
                             new RemoteTickets()
                             {
                             items = ((from p in remoteIssues
-                                      where (checker ?? (checker = f => (f.summary.IndexOf( result[ 0 ] ) != -1)))( p )
+                                      where p.summary.IndexOf( result[ 0 ] ) != -1
                                       select new RemoteTicket()
                             {
                             Key = p.key ,
