@@ -161,9 +161,7 @@ namespace TracIntegration
                     {
                         foreach (var attachment in attachments)
                         {
-                            string strParams = attachment;
-
-                            string[] parameters = Program.ProcessArguments(strParams);
+                            string[] parameters = Program.ProcessArguments(attachment);
                             if (parameters != null && parameters.Length == 2 && (bTicketCreated || (!String.IsNullOrEmpty(parameters[0]))))
                             {
                                 // A ticket created in this run takes every attachment; otherwise
@@ -185,9 +183,7 @@ namespace TracIntegration
                     {
                         foreach (var attachment in attachments)
                         {
-                            string strParams = attachment;
-
-                            string[] parameters = Program.ProcessArguments(strParams);
+                            string[] parameters = Program.ProcessArguments(attachment);
                             if (parameters != null && parameters.Length == 3 && (bTicketCreated || (!String.IsNullOrEmpty(parameters[0]))))
                             {
                                 string strID = bTicketCreated ? strTicketID : parameters[0];
@@ -215,12 +211,10 @@ namespace TracIntegration
                             if (ticketIds != null && ticketIds.Length > 0)
                             {
                                 List<Signature> sigs = new List<Signature>();
-                                List<int> filteredIds = new List<int>();
                                 List<RemoteTicket> tickets = new List<RemoteTicket>();
                                 for (int i = 0; i < ticketIds.Length; i++)
                                 {
                                     sigs.Add(new Signature("ticket.get", ticketIds[i]));
-                                    filteredIds.Add(ticketIds[i]);
                                     tickets.Add(new RemoteTicket
                                     {
                                         Key = ticketIds[i].ToString(),
@@ -244,7 +238,7 @@ namespace TracIntegration
                                     }
                                     for (int i = 0; i < ticketIds.Length; i++)
                                     {
-                                        tickets[i].Name = ((System.Collections.Hashtable)(values[i]))["summary"].ToString();
+                                        tickets[i].Name = values[i]["summary"].ToString();
                                     }
                                 }
                                 catch (Exception ex)
